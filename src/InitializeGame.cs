@@ -104,10 +104,8 @@ public class InitializeGame : MonoBehaviour {
 	public void DrawTanks(){
 			int playerNationIndex = PlayerPrefs.GetInt("PlayerNation");
 			int enemyNationIndex = PlayerPrefs.GetInt("EnemyNation");
-			int playerTankIndex = 0;
-			int enemyTankIndex = 0;
-			// Outside the first round both indices stay 0 here and are used only in the message
-			// sent below, while SetTanks reads the stored values.
+			int playerTankIndex = PlayerPrefs.GetInt("PlayerTank");
+			int enemyTankIndex = PlayerPrefs.GetInt("EnemyTank");
 			if(isFirstRound()){
 				playerTankIndex = UnityEngine.Random.Range(0, ControlGame.ins.nations[playerNationIndex].tanks.Length);
 				enemyTankIndex = UnityEngine.Random.Range(0, ControlGame.ins.nations[enemyNationIndex].tanks.Length);

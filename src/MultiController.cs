@@ -105,6 +105,17 @@ public partial class MultiController : MonoBehaviour
 		playerDisconnected("gpgs");
 	}
 
+	/// <summary>
+	/// Ends the match, then goes back to the menu.
+	/// </summary>
+	public virtual void playerDisconnected(string playerId)
+	{
+		print("player disconnected: " + playerId);
+		isReadyToBroadcast = false;
+		isMultiplayerMode = false;
+		StartCoroutine(QuitToMenu());
+	}
+
 	public virtual void MessageFromGPGS(string response)
 	{
 		incomingGpgMessages.Add(response);

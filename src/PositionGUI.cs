@@ -82,3 +82,7 @@ public class PositionGUI : MonoBehaviour
 	{
 	}
 }
+
+public enum positionX { left, center, right }
+
+public enum positionY { top, middle, bottom }

@@ -1,0 +1,9 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class ControlMainMenu : MonoBehaviour
+{
+	public float intervalBetweenButtons;
+	public float intervalBetweenButtonGroups;
+}
