@@ -265,6 +265,7 @@ namespace UnityEngine
 		public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
 
 		public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
+		public T GetComponent<T>() where T : Component { return gameObject.GetComponent<T>(); }
 
 		public Animation animation { get { return gameObject.animation; } }
 		public ParticleSystem particleSystem { get { return gameObject.particleSystem; } }
