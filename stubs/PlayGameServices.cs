@@ -17,12 +17,11 @@ public static class PlayGameServices
 public static class GPGMultiplayer
 {
 	public static string room;
-	public static string participantId = "p_1";
 	public static List<(string to, bool reliable, byte[] bytes)> sent = new List<(string, bool, byte[])>();
 
 	public static void joinRoomWithInvitation(string invitationId) { room = invitationId; }
 	public static void leaveRoom() { room = null; }
-	public static string getCurrentPlayerParticipantId() { return participantId; }
+	public static string getCurrentPlayerParticipantId() { return "p_1"; }
 	public static void sendReliableRealtimeMessage(string participantId, byte[] message) { sent.Add((participantId, true, message)); }
 	public static void sendUnreliableRealtimeMessage(string participantId, byte[] message) { sent.Add((participantId, false, message)); }
 }
