@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 public class InitializeGame : MonoBehaviour {
 	public Transform playerTank;
@@ -56,7 +57,7 @@ public class InitializeGame : MonoBehaviour {
 		player.rotation = Quaternion.identity;
 		// The enemy's coordinates are sent as "x,y,z", which is where the guest puts its own tank,
 		// since the host's enemy is the guest.
-		string str = enemy.position.x+","+enemy.position.y+","+enemy.position.z;
+		string str = enemy.position.x.ToString(CultureInfo.InvariantCulture)+","+enemy.position.y.ToString(CultureInfo.InvariantCulture)+","+enemy.position.z.ToString(CultureInfo.InvariantCulture);
 		if(MultiController.isMultiplayerMode)
 			MultiController.instance.MessageToGPGS("ReceiveStartPosition",str, true);
 	}

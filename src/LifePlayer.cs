@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 
 public class LifePlayer : MonoBehaviour {
 	private float life;
@@ -53,7 +54,7 @@ public class LifePlayer : MonoBehaviour {
 		// notification.
 		if(MultiController.isMultiplayerMode){
 			MonoBehaviour.print("newlife sent:"+l);
-			MultiController.instance.MessageToGPGS("ReceiveNewLifeValue", l.ToString());
+			MultiController.instance.MessageToGPGS("ReceiveNewLifeValue", l.ToString(CultureInfo.InvariantCulture), true);
 		}
 		float procent = l/maxLife;
 		Vector3 scale = lifeBar.localScale;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 [Serializable]
@@ -26,8 +27,8 @@ public partial class MultiController : MonoBehaviour
 	public bool showRating;
 	public string enemyId;
 	/// <summary>
-	/// Raw "receiver;payload" strings queued by MessageFromGPGS and handled in Update, at most one
-	/// per frame.
+	/// Raw "receiver;payload" strings queued by MessageFromGPGS and all handled, in order, in the
+	/// next Update.
 	/// </summary>
 	private List<string> incomingGpgMessages;
 	/// <summary>
@@ -172,7 +173,7 @@ public partial class MultiController : MonoBehaviour
 		isSearching = false;
 		isMultiplayerMode = true;
 		print("sorsolás");
-		MessageToGPGS("ReceiveStartNum", Time.time.ToString());
+		MessageToGPGS("ReceiveStartNum", Time.time.ToString(CultureInfo.InvariantCulture), true);
 	}
 
 	public virtual IEnumerator QuitToMenu()
@@ -186,7 +187,7 @@ public partial class MultiController : MonoBehaviour
 		if (Settings.isLite)
 			AdMob.destroyBanner();
 		string currTimeStr = Time.time.ToString();
-		float time = Convert.ToSingle(str);
+		float time = Convert.ToSingle(str, CultureInfo.InvariantCulture);
 		// The side whose local time is larger than the received one becomes host. Example:
 		// received 12.5, local 30.1, so this side hosts and picks the level.
 		if (!(time >= Convert.ToSingle(currTimeStr)))
@@ -195,7 +196,7 @@ public partial class MultiController : MonoBehaviour
 			string[] scenes = new string[] { "level_city", "level_frontline", "level_frontline_winter" };
 			// Integer Random.Range excludes the upper bound, so 0 to 2 covers all three scenes.
 			string levelToLoad = scenes[UnityEngine.Random.Range(0, 3)];
-			MessageToGPGS("ReceiveSelectedScene", levelToLoad);
+			MessageToGPGS("ReceiveSelectedScene", levelToLoad, true);
 			isHost = true;
 			NotificationCenter.DefaultCenter().PostNotification(this, "StartFadeOut", levelToLoad);
 		}
@@ -228,9 +229,9 @@ public partial class MultiController : MonoBehaviour
 	{
 		print(str);
 		string[] startPos = str.Split(new char[] { ','});
-		float x = float.Parse(startPos[0]);
-		float z = float.Parse(startPos[1]);
-		float rotY = float.Parse(startPos[2]);
+		float x = float.Parse(startPos[0], CultureInfo.InvariantCulture);
+		float z = float.Parse(startPos[1], CultureInfo.InvariantCulture);
+		float rotY = float.Parse(startPos[2], CultureInfo.InvariantCulture);
 		UnityEngine.Vector3 startPosition = new UnityEngine.Vector3(x, z, rotY);
 		GameObject.Find("Player").transform.position = startPosition;
 	}
@@ -242,11 +243,11 @@ public partial class MultiController : MonoBehaviour
 			// A received position also starts broadcasting, so either side can start the exchange.
 			isReadyToBroadcast = true;
 			string[] positionArr = str.Split(new char[] { ','});
-			float posX = float.Parse(positionArr[0]);
+			float posX = float.Parse(positionArr[0], CultureInfo.InvariantCulture);
 			// Payload is "x,z,bodyYaw,turretYaw"; height stays the enemy's current y.
-			UnityEngine.Vector3 pos = new UnityEngine.Vector3(posX, ControlEnemy.instance.enemy.position.y, float.Parse(positionArr[1]));
-			float rotY = float.Parse(positionArr[2]);
-			float turretRotY = float.Parse(positionArr[3]);
+			UnityEngine.Vector3 pos = new UnityEngine.Vector3(posX, ControlEnemy.instance.enemy.position.y, float.Parse(positionArr[1], CultureInfo.InvariantCulture));
+			float rotY = float.Parse(positionArr[2], CultureInfo.InvariantCulture);
+			float turretRotY = float.Parse(positionArr[3], CultureInfo.InvariantCulture);
 			ControlEnemy.instance.enemy.position = pos;
 			// Only yaw is replaced; the local pitch and roll of the body and turret are kept.
 			UnityEngine.Vector3 enemyEuler = new UnityEngine.Vector3(ControlEnemy.instance.enemy.rotation.eulerAngles.x, rotY, ControlEnemy.instance.enemy.rotation.eulerAngles.z);
@@ -263,7 +264,7 @@ public partial class MultiController : MonoBehaviour
 	public virtual void ReceiveImpact(string str)
 	{
 		string[] positionArr = str.Split(new char[] { ','});
-		UnityEngine.Vector3 impactPos = new UnityEngine.Vector3(float.Parse(positionArr[0]), float.Parse(positionArr[1]), float.Parse(positionArr[2]));
+		UnityEngine.Vector3 impactPos = new UnityEngine.Vector3(float.Parse(positionArr[0], CultureInfo.InvariantCulture), float.Parse(positionArr[1], CultureInfo.InvariantCulture), float.Parse(positionArr[2], CultureInfo.InvariantCulture));
 		// Payload is "x,y,z". The integer yaw range gives 0 to 359 degrees. The crater is tagged
 		// as fired by the enemy.
 		Transform impact = (Transform)Instantiate(ControlTank.instance.impactObject, impactPos, UnityEngine.Quaternion.Euler(0, UnityEngine.Random.Range(0, 360), 0));
@@ -273,14 +274,14 @@ public partial class MultiController : MonoBehaviour
 	public virtual void ReceiveImpactNoCrater(string str)
 	{
 		string[] positionArr = str.Split(new char[] { ','});
-		UnityEngine.Vector3 impactPos = new UnityEngine.Vector3(float.Parse(positionArr[0]), float.Parse(positionArr[1]), float.Parse(positionArr[2]));
+		UnityEngine.Vector3 impactPos = new UnityEngine.Vector3(float.Parse(positionArr[0], CultureInfo.InvariantCulture), float.Parse(positionArr[1], CultureInfo.InvariantCulture), float.Parse(positionArr[2], CultureInfo.InvariantCulture));
 		Transform impact = (Transform)Instantiate(ControlTank.instance.impactObjectNoCrater, impactPos, UnityEngine.Quaternion.Euler(0, UnityEngine.Random.Range(0, 360), 0));
 		((Impact)impact.GetComponent(typeof(Impact))).shooter = "enemy";
 	}
 
 	public virtual void ReceiveNewLifeValue(string str)
 	{
-		float value = float.Parse(str);
+		float value = float.Parse(str, CultureInfo.InvariantCulture);
 		print("enemylife set: " + value);
 		// The value is parsed and converted back to text because the notification carries a
 		// string.
@@ -293,12 +294,12 @@ public partial class MultiController : MonoBehaviour
 		{
 			// Sent unreliably every frame while isReadyToBroadcast is set, in the format
 			// ReceiveOpponentPositionRotationTurretRot parses.
-			string pos = ControlTank.instance.player.position.x + "," + ControlTank.instance.player.position.z;
-			pos = pos + "," + ControlTank.instance.player.rotation.eulerAngles.y;
-			pos = pos + "," + ControlTank.instance.turret.rotation.eulerAngles.y;
+			string pos = ControlTank.instance.player.position.x.ToString(CultureInfo.InvariantCulture) + "," + ControlTank.instance.player.position.z.ToString(CultureInfo.InvariantCulture);
+			pos = pos + "," + ControlTank.instance.player.rotation.eulerAngles.y.ToString(CultureInfo.InvariantCulture);
+			pos = pos + "," + ControlTank.instance.turret.rotation.eulerAngles.y.ToString(CultureInfo.InvariantCulture);
 			instance.MessageToGPGS("ReceiveOpponentPositionRotationTurretRot", pos);
 		}
-		if (incomingGpgMessages.Count > 0)
+		while (incomingGpgMessages.Count > 0)
 		{
 			string[] incomingStrArray = incomingGpgMessages[0].Split(new char[] { ';' });
 			if (incomingStrArray.Length > 1 && gpgMessageReceivers.Contains(incomingStrArray[0]))

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -31,6 +32,7 @@ public class JobTests
 	public JobTests()
 	{
 		Engine.Reset();
+		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 		PlayerPrefs.DeleteAll();
 		MultiController.isMultiplayerMode = MultiController.isHost = false;
 		Settings.isLite = true;
@@ -121,7 +123,7 @@ public class JobTests
 		GPGMultiplayerManager.onPeerConnectedEvent("p_2");
 		Assert.Equal(new[] { "ChangeSearchingLabel" }, listener.heard);
 		Assert.True(MultiController.isMultiplayerMode);
-		Assert.Equal(("p_2", false), (GPGMultiplayer.sent[0].to, GPGMultiplayer.sent[0].reliable));
+		Assert.Equal(("p_2", true), (GPGMultiplayer.sent[0].to, GPGMultiplayer.sent[0].reliable));
 		Assert.Equal("ReceiveStartNum;" + Time.time, Levels.Sent()[0]);
 		Levels.Receive("ReceiveStartNum;0");
 		Levels.Run(0.02f);
@@ -130,6 +132,7 @@ public class JobTests
 		string level = Levels.Sent()[1].Split(';')[1];
 		Assert.Contains(level, new[] { "level_city", "level_frontline", "level_frontline_winter" });
 		Assert.Equal("ReceiveSelectedScene;" + level, Levels.Sent()[1]);
+		Assert.True(GPGMultiplayer.sent[1].reliable);
 		Assert.Equal(level, Application.loadedLevelName);
 	}
 
@@ -219,19 +222,26 @@ public class JobTests
 		Levels.Run(0.02f);
 		Assert.Equal("ReceiveOpponentPositionRotationTurretRot;" + player.position.x + "," + player.position.z + "," + player.rotation.eulerAngles.y + ",30", Levels.Sent().Last());
 		Assert.False(GPGMultiplayer.sent.Last().reliable);
+		CultureInfo comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+		comma.NumberFormat.NumberDecimalSeparator = ",";
+		comma.NumberFormat.NumberGroupSeparator = ".";
+		CultureInfo.CurrentCulture = comma;
+		player.position = new Vector3(2.5f, player.position.y, -1.5f);
+		Levels.Receive("ReceiveOpponentPositionRotationTurretRot;3.5,4.25,90,45");
+		Levels.Run(0.02f);
+		Assert.Equal((3.5f, 4.25f), (enemy.position.x, enemy.position.z));
+		Assert.StartsWith("ReceiveOpponentPositionRotationTurretRot;2.5,-1.5,", Levels.Sent().Last());
 	}
 
 	[Fact]
-	public void Job10_OneMessageIsHandledAFrameInOrder()
+	public void Job10_QueuedMessagesAreAllHandledInTheNextFrameInOrder()
 	{
-		Load("main_menu");
-		Levels.Receive("ReceiveSelectedScene;level_city");
-		Levels.Receive("ReceiveSelectedScene;level_frontline");
-		Assert.Equal("main_menu", Application.loadedLevelName);
+		LoadMatch("level_city", true);
+		Levels.Receive("ReceiveNewLifeValue;60");
+		Levels.Receive("ReceiveNewLifeValue;40");
+		Assert.Equal(1f, Life("Enemy"));
 		Levels.Run(0.02f);
-		Assert.Equal("level_city", Application.loadedLevelName);
-		Levels.Run(0.02f);
-		Assert.Equal("level_frontline", Application.loadedLevelName);
+		Assert.Equal(0.4f, Life("Enemy"));
 	}
 
 	[Fact]
@@ -469,6 +479,7 @@ public class JobTests
 		Levels.Run(0.02f);
 		Assert.Equal((1f, 0.8f), (Life("Enemy"), Life("Player")));
 		Assert.Equal("ReceiveNewLifeValue;80", Levels.Sent().Single());
+		Assert.True(GPGMultiplayer.sent.Single().reliable);
 		Levels.Receive("ReceiveNewLifeValue;40");
 		Levels.Run(0.02f);
 		Assert.Equal(0.4f, Life("Enemy"));
