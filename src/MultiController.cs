@@ -230,9 +230,9 @@ public partial class MultiController : MonoBehaviour
 		print(str);
 		string[] startPos = str.Split(new char[] { ','});
 		float x = float.Parse(startPos[0], CultureInfo.InvariantCulture);
-		float z = float.Parse(startPos[1], CultureInfo.InvariantCulture);
-		float rotY = float.Parse(startPos[2], CultureInfo.InvariantCulture);
-		UnityEngine.Vector3 startPosition = new UnityEngine.Vector3(x, z, rotY);
+		float y = float.Parse(startPos[1], CultureInfo.InvariantCulture);
+		float z = float.Parse(startPos[2], CultureInfo.InvariantCulture);
+		UnityEngine.Vector3 startPosition = new UnityEngine.Vector3(x, y, z);
 		GameObject.Find("Player").transform.position = startPosition;
 	}
 
