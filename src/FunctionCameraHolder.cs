@@ -21,7 +21,7 @@ public class FunctionCameraHolder : MonoBehaviour
 	
 	public virtual void GameOverLose(){
 		//target from initial
-		targetPos = new Vector3(transform.position.x,transform.position.y,transform.position.z);
+		targetPos = transform.position;
 		isGameOver = true;
 	}
 	

@@ -28,11 +28,11 @@ public class InitializeGame : MonoBehaviour {
 	public void DrawStartPositions(){
 		List<Transform> l = new List<Transform>();
 		foreach(Transform t in startPoints){
-			l.Add((Transform)t);
+			l.Add(t);
 		}
 		// A point already assigned in the inspector is kept, and only a missing one is drawn at
 		// random.
-		if(!(bool)selectedPoint)
+		if(!selectedPoint)
 			selectedPoint=l[UnityEngine.Random.Range(0,l.Count)];
 		Transform enemySelectedPoint = null;
 		float maxDistance = 0;

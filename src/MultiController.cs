@@ -5,7 +5,7 @@ using System.Globalization;
 using UnityEngine;
 
 [Serializable]
-public partial class MultiController : MonoBehaviour
+public class MultiController : MonoBehaviour
 {
 	/// <summary>
 	/// Single surviving instance; Awake destroys any later copy and keeps the first across scene
@@ -147,10 +147,10 @@ public partial class MultiController : MonoBehaviour
 
 	public virtual IEnumerator UnloadSearchingMenu()
 	{
-		FunctionButtonGroup buttonGroup = (FunctionButtonGroup)UnityEngine.GameObject.Find("MultiSearching").GetComponent(typeof(FunctionButtonGroup));
-		FunctionButtonGroup buttonGroupToLoad = (FunctionButtonGroup)UnityEngine.GameObject.Find("MultiplayerButtons").GetComponent(typeof(FunctionButtonGroup));
+		FunctionButtonGroup buttonGroup = (FunctionButtonGroup)GameObject.Find("MultiSearching").GetComponent(typeof(FunctionButtonGroup));
+		FunctionButtonGroup buttonGroupToLoad = (FunctionButtonGroup)GameObject.Find("MultiplayerButtons").GetComponent(typeof(FunctionButtonGroup));
 		StartCoroutine_Auto(buttonGroup.UnloadButtonGroupToRight());
-		float intervalBetweenButtonGroups = ((ControlMainMenu)UnityEngine.GameObject.Find("Controller").GetComponent(typeof(ControlMainMenu))).intervalBetweenButtonGroups;
+		float intervalBetweenButtonGroups = ((ControlMainMenu)GameObject.Find("Controller").GetComponent(typeof(ControlMainMenu))).intervalBetweenButtonGroups;
 		yield return new WaitForSeconds(intervalBetweenButtonGroups);
 		if (buttonGroupToLoad)
 		{
@@ -216,7 +216,7 @@ public partial class MultiController : MonoBehaviour
 	{
 		print("tank: " + str);
 		string[] tanks = str.Split(new char[] { ','});
-		InitializeGame init = (InitializeGame)UnityEngine.GameObject.Find("Controller").GetComponent(typeof(InitializeGame));
+		InitializeGame init = (InitializeGame)GameObject.Find("Controller").GetComponent(typeof(InitializeGame));
 		// Fields 2 and 3 are passed first, then 0 and 1, the reverse of the order they arrive in.
 		init.SetTanks(Convert.ToInt32(tanks[2]), Convert.ToInt32(tanks[3]), Convert.ToInt32(tanks[0]), Convert.ToInt32(tanks[1]));
 		NotificationCenter.DefaultCenter().PostNotification(this, "StartFadeIn");
@@ -232,7 +232,7 @@ public partial class MultiController : MonoBehaviour
 		float x = float.Parse(startPos[0], CultureInfo.InvariantCulture);
 		float y = float.Parse(startPos[1], CultureInfo.InvariantCulture);
 		float z = float.Parse(startPos[2], CultureInfo.InvariantCulture);
-		UnityEngine.Vector3 startPosition = new UnityEngine.Vector3(x, y, z);
+		Vector3 startPosition = new Vector3(x, y, z);
 		GameObject.Find("Player").transform.position = startPosition;
 	}
 
@@ -245,17 +245,17 @@ public partial class MultiController : MonoBehaviour
 			string[] positionArr = str.Split(new char[] { ','});
 			float posX = float.Parse(positionArr[0], CultureInfo.InvariantCulture);
 			// Payload is "x,z,bodyYaw,turretYaw"; height stays the enemy's current y.
-			UnityEngine.Vector3 pos = new UnityEngine.Vector3(posX, ControlEnemy.instance.enemy.position.y, float.Parse(positionArr[1], CultureInfo.InvariantCulture));
+			Vector3 pos = new Vector3(posX, ControlEnemy.instance.enemy.position.y, float.Parse(positionArr[1], CultureInfo.InvariantCulture));
 			float rotY = float.Parse(positionArr[2], CultureInfo.InvariantCulture);
 			float turretRotY = float.Parse(positionArr[3], CultureInfo.InvariantCulture);
 			ControlEnemy.instance.enemy.position = pos;
 			// Only yaw is replaced; the local pitch and roll of the body and turret are kept.
-			UnityEngine.Vector3 enemyEuler = new UnityEngine.Vector3(ControlEnemy.instance.enemy.rotation.eulerAngles.x, rotY, ControlEnemy.instance.enemy.rotation.eulerAngles.z);
-			UnityEngine.Quaternion enemyRotation = ControlEnemy.instance.enemy.rotation;
+			Vector3 enemyEuler = new Vector3(ControlEnemy.instance.enemy.rotation.eulerAngles.x, rotY, ControlEnemy.instance.enemy.rotation.eulerAngles.z);
+			Quaternion enemyRotation = ControlEnemy.instance.enemy.rotation;
 			enemyRotation.eulerAngles = enemyEuler;
 			ControlEnemy.instance.enemy.rotation = enemyRotation;
-			UnityEngine.Vector3 turretEuler = new UnityEngine.Vector3(ControlEnemy.instance.turret.rotation.eulerAngles.x, turretRotY, ControlEnemy.instance.turret.rotation.eulerAngles.z);
-			UnityEngine.Quaternion turretRotation = ControlEnemy.instance.turret.rotation;
+			Vector3 turretEuler = new Vector3(ControlEnemy.instance.turret.rotation.eulerAngles.x, turretRotY, ControlEnemy.instance.turret.rotation.eulerAngles.z);
+			Quaternion turretRotation = ControlEnemy.instance.turret.rotation;
 			turretRotation.eulerAngles = turretEuler;
 			ControlEnemy.instance.turret.rotation = turretRotation;
 		}
@@ -264,18 +264,18 @@ public partial class MultiController : MonoBehaviour
 	public virtual void ReceiveImpact(string str)
 	{
 		string[] positionArr = str.Split(new char[] { ','});
-		UnityEngine.Vector3 impactPos = new UnityEngine.Vector3(float.Parse(positionArr[0], CultureInfo.InvariantCulture), float.Parse(positionArr[1], CultureInfo.InvariantCulture), float.Parse(positionArr[2], CultureInfo.InvariantCulture));
+		Vector3 impactPos = new Vector3(float.Parse(positionArr[0], CultureInfo.InvariantCulture), float.Parse(positionArr[1], CultureInfo.InvariantCulture), float.Parse(positionArr[2], CultureInfo.InvariantCulture));
 		// Payload is "x,y,z". The integer yaw range gives 0 to 359 degrees. The crater is tagged
 		// as fired by the enemy.
-		Transform impact = (Transform)Instantiate(ControlTank.instance.impactObject, impactPos, UnityEngine.Quaternion.Euler(0, UnityEngine.Random.Range(0, 360), 0));
+		Transform impact = (Transform)Instantiate(ControlTank.instance.impactObject, impactPos, Quaternion.Euler(0, UnityEngine.Random.Range(0, 360), 0));
 		((Impact)impact.GetComponent(typeof(Impact))).shooter = "enemy";
 	}
 
 	public virtual void ReceiveImpactNoCrater(string str)
 	{
 		string[] positionArr = str.Split(new char[] { ','});
-		UnityEngine.Vector3 impactPos = new UnityEngine.Vector3(float.Parse(positionArr[0], CultureInfo.InvariantCulture), float.Parse(positionArr[1], CultureInfo.InvariantCulture), float.Parse(positionArr[2], CultureInfo.InvariantCulture));
-		Transform impact = (Transform)Instantiate(ControlTank.instance.impactObjectNoCrater, impactPos, UnityEngine.Quaternion.Euler(0, UnityEngine.Random.Range(0, 360), 0));
+		Vector3 impactPos = new Vector3(float.Parse(positionArr[0], CultureInfo.InvariantCulture), float.Parse(positionArr[1], CultureInfo.InvariantCulture), float.Parse(positionArr[2], CultureInfo.InvariantCulture));
+		Transform impact = (Transform)Instantiate(ControlTank.instance.impactObjectNoCrater, impactPos, Quaternion.Euler(0, UnityEngine.Random.Range(0, 360), 0));
 		((Impact)impact.GetComponent(typeof(Impact))).shooter = "enemy";
 	}
 
