@@ -57,18 +57,15 @@ public class PositionGUI : MonoBehaviour
 			screenPos.y = 0;
 		}
 		transform.position = guiCamera.ScreenToWorldPoint(screenPos);
-		float newX = transform.position.x + offsetX;
 		Vector3 positionWithX = transform.position;
-		positionWithX.x = newX;
+		positionWithX.x += offsetX;
 		transform.position = positionWithX;
-		float newY = transform.position.y - offsetY;
 		Vector3 positionWithY = transform.position;
-		positionWithY.y = newY;
+		positionWithY.y -= offsetY;
 		transform.position = positionWithY;
 		// Fixed depth so the element lands at a known distance from the GUI camera.
-		int newZ = 30;
 		Vector3 positionWithZ = transform.position;
-		positionWithZ.z = newZ;
+		positionWithZ.z = 30;
 		transform.position = positionWithZ;
 		if (isStretchedToWidth)
 		{
