@@ -194,8 +194,8 @@ public class MultiController : MonoBehaviour
 		{
 			print("this is the host: " + currTimeStr);
 			string[] scenes = new string[] { "level_city", "level_frontline", "level_frontline_winter" };
-			// Integer Random.Range excludes the upper bound, so 0 to 2 covers all three scenes.
-			string levelToLoad = scenes[UnityEngine.Random.Range(0, 3)];
+			// Integer Random.Range excludes the upper bound, so every scene can be drawn.
+			string levelToLoad = scenes[UnityEngine.Random.Range(0, scenes.Length)];
 			MessageToGPGS("ReceiveSelectedScene", levelToLoad, true);
 			isHost = true;
 			NotificationCenter.DefaultCenter().PostNotification(this, "StartFadeOut", levelToLoad);
